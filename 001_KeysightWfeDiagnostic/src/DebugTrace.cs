@@ -30,9 +30,8 @@ namespace Keysight.Wfe.Diagnostic
         static DebugTrace()
         {
             _TraceCollection = new TraceListnerCollection();
-            // Indexed by (int)enumModuleType and (int)enumEventType. Enum values of 10 or more
-            // modules, or 12 or more events, throw IndexOutOfRangeException.
-            _ModuleEventInfo = new bool[10,12];
+            // Indexed by (int)enumModuleType and (int)enumEventType, sized by their EnumSize values.
+            _ModuleEventInfo = new bool[(int)enumModuleType.EnumSize,(int)enumEventType.EnumSize];
             DiagnosticConfig.Init();
         }
 

@@ -68,11 +68,12 @@ namespace Keysight.Wfe.Diagnostic
         eFileOpen = 9,
         eFormat = 10,
         eInvalidOperation = 11,
+        eFailAction = 12,
         #endregion
 
 
         /// <summary>
-        /// EnumSize is 12, the number of event types above, as long as they stay numbered from 0
+        /// EnumSize is 13, the number of event types above, as long as they stay numbered from 0
         /// without gaps. New types go before it.
         /// </summary>
         EnumSize
@@ -105,9 +106,9 @@ namespace Keysight.Wfe.Diagnostic
     /// </summary>
     public enum enumModuleType
     {
-        eTraceCtrl = 0, eLocalization, eMisce, eFPSerialization, eInstrumentInterface, eFrontPanel, eFileOperations, eUndoRedo, eGUI, eDspOperation,
+        eTraceCtrl = 0, eLocalization, eMisce, eFPSerialization, eInstrumentInterface, eFrontPanel, eFileOperations, eUndoRedo, eGUI, eDspOperation, eApplication,
         /// <summary>
-        /// EnumSize is 10, the count of module types, since they number from 0 in order. New
+        /// EnumSize is 11, the count of module types, since they number from 0 in order. New
         /// modules go before it.
         /// </summary>
         EnumSize

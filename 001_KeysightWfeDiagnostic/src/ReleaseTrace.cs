@@ -31,7 +31,7 @@ namespace Keysight.Wfe.Diagnostic
 		static ReleaseTrace()
 		{
 			_TraceCollection = new TraceListnerCollection();
-			_ModuleEventInfo = new bool[10,12];
+			_ModuleEventInfo = new bool[(int)enumModuleType.EnumSize,(int)enumEventType.EnumSize];
 			DiagnosticConfig.Init();
 		}
 
