@@ -15,6 +15,14 @@ namespace Keysight.Wfe.Resources
 		private static event LanguageChange _notifyLanguageChange;
 		private static ResourceManager _oRM;
 
+		/// <summary>
+		/// Subscribers hear of each language that ChangeLanguage applies.
+		/// </summary>
+		public static event LanguageChange NotifyLanguageChange
+		{
+			add { _notifyLanguageChange += value; }
+			remove { _notifyLanguageChange -= value; }
+		}
 
 		static ResourceLocator ()
 		{
