@@ -16,6 +16,7 @@ namespace Keysight.Wfe.Example
 			// Shows on the console what VisualStudioTrace forwards to System.Diagnostics.Trace.
 			Trace.Listeners.Add(new ConsoleTraceListener());
 
+			ResourceLocator.NotifyLanguageChange += delegate(enumLanguages eLang) { Console.WriteLine("Language changed to " + eLang); };
 			ResourceLocator.ChangeLanguage((enumLanguages)Enum.Parse(typeof(enumLanguages),args[0],true));
 
 			for(int i=1;i<args.Length;i++)
