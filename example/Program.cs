@@ -23,10 +23,11 @@ namespace Keysight.Wfe.Example
 			{
 				string strKey  = args[i];
 				string strText = ResourceLocator.GetString(strKey);
+				string strLine = strKey + " = " + strText;
 
-				Console.WriteLine(strKey + " = " + strText);
-				DebugTrace.WriteLine(enumModuleType.eLocalization,enumEventType.eInfo,strKey + " = " + strText);
-				ReleaseTrace.WriteLine(enumModuleType.eLocalization,enumEventType.eInfo,strKey + " = " + strText);
+				Console.WriteLine(strLine);
+				DebugTrace.WriteLine(enumModuleType.eLocalization,enumEventType.eInfo,strLine);
+				ReleaseTrace.WriteLine(enumModuleType.eLocalization,enumEventType.eInfo,strLine);
 
 				if(strText == null)
 				{
