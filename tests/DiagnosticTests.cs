@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 using System.Xml;
 using Keysight.Wfe.Diagnostic;
 using Xunit;
@@ -25,6 +26,14 @@ namespace Keysight.Wfe.Tests
 			public override void Write(string strMessage) { nWrites++; throw new IOException("broken"); }
 			public override void WriteLine(string strMessage) { Write(strMessage); }
 			public override void Close() { bClosed = true; }
+		}
+
+		private class WaitingListner : ThrowingListner
+		{
+			public ManualResetEventSlim oWriting = new ManualResetEventSlim();
+			public ManualResetEventSlim oRemoved = new ManualResetEventSlim();
+			// Fails only after a remove on another thread has had its chance to run.
+			public override void WriteLine(string strMessage) { oWriting.Set(); oRemoved.Wait(500); Write(strMessage); }
 		}
 
 		[Fact]
@@ -110,6 +119,16 @@ namespace Keysight.Wfe.Tests
 			string strExpected = "one" + Environment.NewLine + "two" + Environment.NewLine;
 			Assert.Equal(strExpected, oFirst.ToString());
 			Assert.Equal(strExpected, oLast.ToString());
+
+			// A remove on another thread waits for the write, so the failed listener is still found.
+			oCollection = new TraceListnerCollection();
+			WaitingListner oWaiting = new WaitingListner();
+			oCollection.AddListner(oWaiting);
+			Thread oRemove = new Thread(() => { oWaiting.oWriting.Wait(); oCollection.RemoveListner(oWaiting); oWaiting.oRemoved.Set(); });
+			oRemove.Start();
+			oCollection.WriteLine("three");
+			oRemove.Join();
+			Assert.True(oWaiting.bClosed);
 		}
 	}
 }

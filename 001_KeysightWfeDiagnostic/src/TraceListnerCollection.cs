@@ -88,24 +88,27 @@ namespace Keysight.Wfe.Diagnostic
         }
         internal void WriteLine(string message)
         {
-            for (int index = 0; index < this._nCurrentCount; index++)
+            // The lock keeps RemoveListner on another thread from shifting the slots under the loop.
+            lock (WriteLock)
             {
-                try
+                for (int index = 0; index < this._nCurrentCount; index++)
                 {
-                    this._TraceListnerArr[index].WriteLine(message);
-                }
-                catch (Exception oException)
-                {
-                    string strErrMessage = oException.ToString();
-                    //call close and remove that Trace Listner from listner array
-                    this._TraceListnerArr[index].Close();
-                    RemoveListner(_TraceListnerArr[index]);
-                    // Stepping back lets the listener shifted into this slot receive the message
-                    // too.
-                    index--;
+                    try
+                    {
+                        this._TraceListnerArr[index].WriteLine(message);
+                    }
+                    catch (Exception oException)
+                    {
+                        string strErrMessage = oException.ToString();
+                        //call close and remove that Trace Listner from listner array
+                        this._TraceListnerArr[index].Close();
+                        RemoveListner(_TraceListnerArr[index]);
+                        // Stepping back lets the listener shifted into this slot receive the message
+                        // too.
+                        index--;
+                    }
                 }
             }
-
         }
         #endregion
 
