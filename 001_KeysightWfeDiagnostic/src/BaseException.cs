@@ -71,8 +71,8 @@ namespace Keysight.Wfe.Diagnostic
         {
 			string strException;
 
-            // _Source is static and shared by all instances. A null source keeps whatever text an
-            // earlier exception stored, and that text is what appears in this summary.
+            // _Source is static and shared by all instances, so the summary shows the source passed
+            // in (nothing for a null source), not this field.
             if(oSource!=null)
              _Source = oSource.ToString();
 
@@ -124,7 +124,7 @@ namespace Keysight.Wfe.Diagnostic
                     .Append("    TIME :- ")
                     .Append(DateTime.Now.ToShortTimeString())
                     .Append("\r\nEXCEPTION SOURCE :")
-                    .Append(_Source)
+                    .Append(oSource)
                     .Append("\r\nEXCEPTION ZONE :")
                     .Append(oenumModuleType.ToString())
                     .Append("\r\nEXCEPTION EVENT :")
