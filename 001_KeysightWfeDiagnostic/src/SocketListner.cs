@@ -108,6 +108,8 @@ namespace Keysight.Wfe.Diagnostic
             catch (SocketException oSocketException)
             {
                 string strException = oSocketException.ToString();
+                if (_socketConected != null)
+                    _socketConected.Close();
                 _socketConected = null;
             }
         }
