@@ -167,8 +167,9 @@ namespace Keysight.Wfe.Diagnostic
 		}
 
 		/// <summary>
-		/// WhitespaceHandling.None keeps whitespace nodes out of ChildNodes and FirstChild. A null
-		/// XmlResolver stops external resources from being fetched during load.
+		/// WhitespaceHandling.None keeps whitespace nodes, and IgnoreComments keeps comments, out of
+		/// ChildNodes and FirstChild. A null XmlResolver stops external resources from being fetched
+		/// during load.
 		/// </summary>
 		private static XmlDocument GetXMLDocumentFromXMLFile(string strFilePath)
 		{
@@ -182,7 +183,9 @@ namespace Keysight.Wfe.Diagnostic
 				oXmlReader.WhitespaceHandling	= WhitespaceHandling.None;
 				oXmlReader.XmlResolver = null;
 
-				oXmlDocument.Load(oXmlReader);
+				XmlReaderSettings oXmlReaderSettings = new XmlReaderSettings();
+				oXmlReaderSettings.IgnoreComments = true;
+				oXmlDocument.Load(XmlReader.Create(oXmlReader,oXmlReaderSettings));
 				oXmlReader.Close();
 			}
 			catch(IOException e)
