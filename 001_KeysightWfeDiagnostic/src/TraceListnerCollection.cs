@@ -82,6 +82,8 @@ namespace Keysight.Wfe.Diagnostic
                         }
                         _TraceListnerArr[temp] = null;
                         _nCurrentCount--;
+                        // Check this slot again: the entry shifted into it may be another copy.
+                        index--;
                     }
                 }
             }
