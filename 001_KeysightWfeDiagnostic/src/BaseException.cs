@@ -24,7 +24,7 @@ namespace Keysight.Wfe.Diagnostic
         public BaseException(enumModuleType oenumModuleType,
                              enumEventType oenumEventType,
                              string strMessage):
-            this(oenumModuleType, oenumEventType, null, 0, strMessage, null, true)
+            this(oenumModuleType, oenumEventType, null, CommonExceptionCodes.UNKNOWN, strMessage, null, true)
         {
         }
 
@@ -32,7 +32,7 @@ namespace Keysight.Wfe.Diagnostic
                              enumEventType oenumEventType,
                              object oSource, 
                              string strMessage,
-                             bool bLog):this(oenumModuleType,oenumEventType,oSource,0,strMessage,null,bLog)
+                             bool bLog):this(oenumModuleType,oenumEventType,oSource,CommonExceptionCodes.UNKNOWN,strMessage,null,bLog)
         {
         }
 
@@ -40,7 +40,7 @@ namespace Keysight.Wfe.Diagnostic
                              enumEventType oenumEventType,
                              string strMessage, 
                              Exception oInnerException,
-                             bool bLog):this(oenumModuleType,oenumEventType,null,0,strMessage,oInnerException,bLog)
+                             bool bLog):this(oenumModuleType,oenumEventType,null,CommonExceptionCodes.UNKNOWN,strMessage,oInnerException,bLog)
         {
         }
 
