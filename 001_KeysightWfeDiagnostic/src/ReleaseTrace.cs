@@ -154,23 +154,23 @@ namespace Keysight.Wfe.Diagnostic
 		{
 			if(_ModuleEventInfo[(int)eModuleType,(int)eEventType]) 
 			{
-				StringBuilder sblDebugString = new StringBuilder();
+				StringBuilder sblReleaseString = new StringBuilder();
 
 				if(_WriteThreadID) 
-					sblDebugString.Append("\r\nWRITE THREAD ID :- ").Append(Thread.CurrentThread.ManagedThreadId.ToString());
+					sblReleaseString.Append("\r\nWRITE THREAD ID :- ").Append(Thread.CurrentThread.ManagedThreadId.ToString());
 
 				if(_WriteTime) 
-					sblDebugString.Append("  WRITE TIME :- ").Append(DateTime.Now.ToString());
+					sblReleaseString.Append("  WRITE TIME :- ").Append(DateTime.Now.ToString());
 
 				if(_WriteModuleName) 
-					sblDebugString.Append("  MODULE NAME :- ").Append(eModuleType.ToString());
+					sblReleaseString.Append("  MODULE NAME :- ").Append(eModuleType.ToString());
                 
 				if(_WriteEventName) 
-					sblDebugString.Append("  EVENT NAME :- ").Append(eEventType.ToString());
+					sblReleaseString.Append("  EVENT NAME :- ").Append(eEventType.ToString());
 
-				sblDebugString.Append("  MESSAGE :- ").Append(message).Append("\r\n");
+				sblReleaseString.Append("  MESSAGE :- ").Append(message).Append("\r\n");
                 
-				_TraceCollection.WriteLine(sblDebugString.ToString());
+				_TraceCollection.WriteLine(sblReleaseString.ToString());
 			}
 		}
 
