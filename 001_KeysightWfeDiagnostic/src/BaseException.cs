@@ -112,7 +112,6 @@ namespace Keysight.Wfe.Diagnostic
             lock(_LockObject)
             {
                 strBuilder=new StringBuilder();
-                strError=null;
 
                 strError=BuildStack(oInnerException);
 
